@@ -52,21 +52,14 @@ public class GunDataManager : MonoBehaviour {
             Weapons = FindObjectOfType<PlayerWeapons>();
         }
 
-         if(Weapons != null && Weapons.CurrentWeaponBehaviorComponent.name != "Knife" || Weapons.CurrentWeaponBehaviorComponent.name != "!Unarmed")
+         if(Weapons != null && Weapons.CurrentWeaponBehaviorComponent.name != "Knife" && Weapons.CurrentWeaponBehaviorComponent.name != "!Unarmed")
         {
             
-            if (Weapons.CurrentWeaponBehaviorComponent.bulletsLeft != clipBullet)
+            if (Weapons.CurrentWeaponBehaviorComponent.bulletsLeft != clipBullet || Weapons.CurrentWeaponBehaviorComponent.ammo != totalBullets)
             {
                 clipBullet = Weapons.CurrentWeaponBehaviorComponent.bulletsLeft;
-                // The text is rebuilt only when the clip count changes, so a change in reserve
-                // ammo alone shows up at the next shot or reload.
-                GunBullets.text = clipBullet.ToString() + "/" + totalBullets.ToString();
-            }
-
-            if (Weapons.CurrentWeaponBehaviorComponent.ammo != totalBullets)
-            {
                 totalBullets = Weapons.CurrentWeaponBehaviorComponent.ammo;
-
+                GunBullets.text = clipBullet.ToString() + "/" + totalBullets.ToString();
             }
 
            

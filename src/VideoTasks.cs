@@ -71,7 +71,7 @@ public class VideoTasks : MonoBehaviour
         AdsManager.rewardedVideoCallBack -= videoCallBack;
         switch (resultOfVideo.ToString())
         {
-            case "Success":
+            case "Completed":
                 if (FindObjectOfType<StoreUIManager>())
                 {
                     FindObjectOfType<StoreUIManager>().UpdateCash(10 * counterValue);

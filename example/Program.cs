@@ -3,8 +3,8 @@
 // Application.Quit:
 //   wait SECONDS              advance game time in frames of 1/50 s
 //   click NAME                click the button (or flip the toggle) on the active object NAME
-//   call NAME MEMBER [ARG...] call a public method of a component or of the GameObject NAME, or set
-//                             a public field; arguments are int, float, bool, string ("a b"),
+//   call NAME MEMBER [ARG...] call a public method of a component or of the GameObject NAME, or read
+//                             or set a public field; arguments are int, float, bool, string ("a b"),
 //                             enum names or Vector3 written x,y,z
 //   show                      the scene, time scale, texts, coloured or filled images, canvas groups
 //   prefs                     the PlayerPrefs
@@ -82,9 +82,12 @@ public static class Program
                         Console.WriteLine("  " + result);
                     return;
                 }
-                if (field != null && args.Length == 1)
+                if (field != null && args.Length <= 1)
                 {
-                    field.SetValue(target, Convert(args[0], field.FieldType));
+                    if (args.Length == 0)
+                        Console.WriteLine("  " + field.GetValue(target));
+                    else
+                        field.SetValue(target, Convert(args[0], field.FieldType));
                     return;
                 }
             }

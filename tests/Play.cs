@@ -21,6 +21,7 @@ static class Play
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(1);
     }
 
     public static void Load(string scene)
@@ -42,7 +43,8 @@ static class Play
 
     public static GameObject Find(string name)
     {
-        return Engine.Objects.FirstOrDefault(o => o.name == name);
+        GameObject[] named = Engine.Objects.Where(o => o.name == name).ToArray();
+        return named.FirstOrDefault(o => o.activeInHierarchy) ?? named.FirstOrDefault();
     }
 
     public static T Get<T>(string name)

@@ -75,6 +75,9 @@ public class GunDataManager : MonoBehaviour {
         else{
             GunBullets.text = string.Empty;
             GunImage.overrideSprite = null;
+            // Forget the shown counts and slot so a firearm drawn again rebuilds its text and icon.
+            clipBullet = -1;
+            CurrentGunIndex = -1;
         }
 		
 		if (Weapons.GrenadeWeaponBehaviorComponent.haveWeapon)

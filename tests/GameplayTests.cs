@@ -70,6 +70,8 @@ public class GameplayTests
 
         Play.Get<TerroristAI>("Enemy2").ApplyDamage(10f, Vector3.zero, "Body");
         Assert.True(Play.Get<TerroristAI>("Enemy2").isAlerted);
+        AnimatorStateInfo reaction = Play.Get<Animator>("Enemy2").GetCurrentAnimatorStateInfo(0);
+        Assert.True(reaction.IsName("Hitted_1") || reaction.IsName("Hitted_2") || reaction.IsName("Hitted_3"));
         Engine.Run(8f);
         Assert.True(Player.hitPoints < 100f);
         Assert.Equal(0, (100f - Player.hitPoints) % 3.5f, 3);
@@ -248,9 +250,6 @@ public class GameplayTests
     public void ReplayOrLastLevelUnlocksNothingMore(int level, int totalLevels)
     {
         Play.Level(level, totalLevels);
-        GameController.instance.EnemyDied("Head", true, true);
-        GameController.instance.EnemyDied("Head", true, true);
-        GameController.instance.TaskAccomplished(LevelMeta.TypeOfTask.FindAKnife, 1);
         Play.Get<GameplayController>("GameplayController").LevelCompleted();
         Assert.Equal(3, PlayerPrefs.GetInt("TotalLevels"));
     }

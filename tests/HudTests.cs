@@ -23,6 +23,10 @@ public class HudTests
         Engine.Frame(0.02f);
         Assert.Equal("", Play.Text("AmmoText"));
         Assert.Null(Play.Get<Image>("GunIcon").overrideSprite);
+        Weapons.SelectWeapon(2, false, false).MoveNext();
+        Engine.Frame(0.02f);
+        Assert.Equal("0/60", Play.Text("AmmoText"));
+        Assert.Equal("M1911Icon", Play.Get<Image>("GunIcon").overrideSprite.name);
     }
 
     [Fact]

@@ -133,11 +133,7 @@ namespace UnityEngine.AI
         bool hasDestination;
         Vector3 target;
 
-        public Vector3 destination
-        {
-            get { return hasDestination ? target : transform.position; }
-            set { SetDestination(value); }
-        }
+        public Vector3 destination { get { return hasDestination ? target : transform.position; } }
 
         public float remainingDistance { get { return Vector3.Distance(transform.position, destination); } }
 

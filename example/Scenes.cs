@@ -12,7 +12,7 @@ using lansaLor;
 public static class Scenes
 {
     /// <summary>LevelMeta's weapon slots, in PlayerWeapons.weaponOrder order.</summary>
-    public static readonly string[] WeaponSlots = { "!Unarmed", "Knife", "M1911", "Shotgun", "MP5", "AK47", "M4Rifle", "SniperRifle", "Bow", "Katana", "FragGrenade", "FragGrenade2", "FragGrenade3", "Shield", "FlashLight" };
+    static readonly string[] WeaponSlots = { "!Unarmed", "Knife", "M1911", "Shotgun", "MP5", "AK47", "M4Rifle", "SniperRifle", "Bow", "Katana", "FragGrenade", "FragGrenade2", "FragGrenade3", "Shield", "FlashLight" };
 
     public static void Register()
     {

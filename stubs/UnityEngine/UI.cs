@@ -103,7 +103,6 @@ namespace UnityEngine.UI
 
     public class Slider : Component
     {
-        public float value;
     }
 
     public class Toggle : Component

@@ -12,9 +12,7 @@ public class GameplayTests
     [Fact]
     public void ObjectivePanelShowsTheLevelAndClosingStartsTheGame()
     {
-        Play.Fresh();
-        PlayerPrefs.SetInt("SelectedLevel", 1);
-        Play.Load("CounterGameplay");
+        Play.Gameplay(1);
         Assert.Equal("Find the knife, then kill two terrorists.", Play.Text("ObjectiveText"));
         Assert.Equal("150", Play.Text("ObjectiveReward"));
         GameManager.instance.gameState = GameState.Paused;
@@ -29,8 +27,7 @@ public class GameplayTests
     [Fact]
     public void LevelPlacesThePlayerAndHandsOverTheStartingGun()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         PlayerWeapons weapons = Play.Get<PlayerWeapons>("Player");
         Assert.Equal(Vector3.zero, Player.transform.position);
         Engine.Run(1.5f);
@@ -184,9 +181,7 @@ public class GameplayTests
     [Fact]
     public void SpecificGunKillsCountOnlyWithThatGunHeld()
     {
-        Play.Fresh();
-        PlayerPrefs.SetInt("SelectedLevel", 2);
-        Play.Load("CounterGameplay");
+        Play.Gameplay(2);
         Play.Click("ObjectiveCloseBtn");
         GameController.instance.EnemyDied("Body", true, false);
         Play.Kill("Enemy1", "Body");

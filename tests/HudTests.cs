@@ -9,8 +9,7 @@ public class HudTests
     [Fact]
     public void WeaponHudShowsAmmoIconAndGrenadesAndClearsThemUnarmed()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         Engine.Frame(0.02f);
         Assert.Equal("", Play.Text("AmmoText"));
         Assert.Null(Play.Get<Image>("GunIcon").overrideSprite);
@@ -86,8 +85,7 @@ public class HudTests
     [Fact]
     public void InitialPanelShowsItsCloseButtonLateAndStartsTheGame()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         InitialPanelUiHandler panel = Play.Get<InitialPanelUiHandler>("InitialPanel");
         panel.SetInitialPanel("Hold the gate");
         panel.gameObject.SetActive(true);
@@ -103,8 +101,7 @@ public class HudTests
     [Fact]
     public void GameplayHudShowsPanelsPopupsHealthAndTaskText()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         UiController hud = Play.Get<UiController>("UiController");
         hud.SetGameUi(true);
         Assert.True(Play.Active("ConditionsPanel"));
@@ -124,8 +121,7 @@ public class HudTests
     [Fact]
     public void PopupsScaleInAndShrinkAwayAndPanelsSlide()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         Play.Get<UiController>("UiController").ShowHeadShotEffect();
         GameObject popup = Play.Find("HeadShotPopup(Clone)");
         Assert.Equal(Vector3.zero, popup.transform.localScale);
@@ -150,8 +146,7 @@ public class HudTests
     [Fact]
     public void SlowMotionHandsItsTimeScaleToTheBulletEffect()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         Play.Get<SlomoCamera>("Camera").GoSpeedy();
         Assert.Equal(0.5f, Time.timeScale);
     }
@@ -159,8 +154,7 @@ public class HudTests
     [Fact]
     public void BulletEffectIsRemovedAfterItsTime()
     {
-        Play.Fresh();
-        Play.Load("CounterGameplay");
+        Play.Gameplay();
         GameObject effect = Object.Instantiate(Play.Find("BulletEffect"), Vector3.zero, Quaternion.identity);
         Engine.Run(0.4f);
         Assert.True(effect);

@@ -30,13 +30,19 @@ static class Play
         Engine.Frame(0.02f);
     }
 
-    /// <summary>The gameplay scene on that level, objective closed and the starting gun handed over.</summary>
-    public static void Level(int level, int totalLevels = 3)
+    /// <summary>The gameplay scene, freshly loaded on that level.</summary>
+    public static void Gameplay(int level = 0, int totalLevels = 3)
     {
         Fresh();
         PlayerPrefs.SetInt("SelectedLevel", level);
         PlayerPrefs.SetInt("TotalLevels", totalLevels);
         Load("CounterGameplay");
+    }
+
+    /// <summary>The gameplay scene on that level, objective closed and the starting gun handed over.</summary>
+    public static void Level(int level, int totalLevels = 3)
+    {
+        Gameplay(level, totalLevels);
         Click("ObjectiveCloseBtn");
         Engine.Run(2.1f);
     }

@@ -18,7 +18,7 @@ public class LevelPause : MonoBehaviour {
 
     private void OnDisable()
     {
-        LeanTween.scale(myBox.GetComponent<RectTransform>(), Vector3.zero, 0.5f).setEaseInBounce().setOnComplete(()=>{
+        LeanTween.scale(myBox.GetComponent<RectTransform>(), Vector3.zero, 0.5f).setEaseInBounce().setIgnoreTimeScale(true).setOnComplete(()=>{
             Time.timeScale = 1.0f;
         });
     }
@@ -40,6 +40,7 @@ public class LevelPause : MonoBehaviour {
             PlayerPrefs.SetFloat("SensAim", 3f);
         }
         currentSen = PlayerPrefs.GetFloat("SensAim");
+        SenSlider.value = currentSen;
         senTxt.text = currentSen.ToString("0.0");
 
         GameManager.instance.gameState = GameState.Paused;

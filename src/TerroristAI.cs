@@ -229,12 +229,17 @@ public class TerroristAI : MonoBehaviour
                 else
                 {
                     Debug.DrawRay(muzzle.transform.position, dir, Color.yellow);
+                    muzzle.SetActive(false);
                 }
             }
             else
             {
                 muzzle.SetActive(false);
             }
+        }
+        else
+        {
+            muzzle.SetActive(false);
         }
     }
     /// <summary>
@@ -417,17 +422,17 @@ public class TerroristAI : MonoBehaviour
         }
         else
         {
-            // A stopped enemy halts once; the doRun call only eases the animation state and turns
-            // toward the old destination.
+            // A stopped enemy halts once; doRun comes first, so it only eases the animation state and
+            // turns toward the old destination before the halt.
             if (isStopped)
             {
                 if (agent.speed != 0)
                 {
+                    doRun();
                     agent.speed = 0.0f;
                     agent.velocity = Vector3.zero;
                     agent.acceleration = 100.0f;
                     agent.Stop();
-                    doRun();
                 }
             }
             else

@@ -41,7 +41,9 @@ public class VideoTasks : MonoBehaviour
     {
         if (AdsManager.Instance.isReadyUnityAdsRewarded() || AdsManager.Instance.isRewardBaseLoaded())
         {
-            // Subscribed per request and removed in the callback, so one watch is rewarded once.
+            // Subscribed once per request (a second tap does not add it again) and removed in the
+            // callback, so one watch is rewarded once.
+            AdsManager.rewardedVideoCallBack -= videoCallBack;
             AdsManager.rewardedVideoCallBack += videoCallBack;
             AdsManager.Instance.ShowRewardedVideo(RewardType.Cash, (10 * counterValue));
 

@@ -64,6 +64,12 @@ public class GameplayTests
         Engine.Run(2f);
         Assert.True(Play.Find("Enemy1").transform.position.x > 0.5f);
         Assert.Equal(idle, Play.Find("Enemy2").transform.position);
+        TerroristAI walker = Play.Get<TerroristAI>("Enemy1");
+        walker.Stop();
+        Engine.Frame(0.02f);
+        Vector3 stopped = walker.transform.position;
+        Engine.Run(1f);
+        Assert.Equal(stopped, walker.transform.position);
 
         Play.Get<TerroristAI>("Enemy2").ApplyDamage(10f, Vector3.zero, "Body");
         Assert.True(Play.Get<TerroristAI>("Enemy2").isAlerted);
@@ -293,6 +299,12 @@ public class GameplayTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameState.Gameplay, State);
         Assert.False(Play.Active("PausePanel"));
+
+        Play.Click("PauseBtn");
+        Engine.Run(0.2f);
+        Play.Click("ResumeBtn");
+        Engine.Run(1f);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

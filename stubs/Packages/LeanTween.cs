@@ -1,5 +1,6 @@
-// Stand-in for the LeanTween tweening package: scale and move of a RectTransform on scaled time,
-// linear or eased in with a bounce, ending on the exact target before its completion is called.
+// Stand-in for the LeanTween tweening package: scale and move of a RectTransform on scaled time
+// (unscaled once setIgnoreTimeScale is set), linear or eased in with a bounce, ending on the exact
+// target before its completion is called.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,6 +18,7 @@ public class LTDescr
     internal Vector3 from, to;
     internal float time, elapsed;
     internal LeanTweenType ease = LeanTweenType.linear;
+    internal bool useUnscaledTime;
     internal Action onComplete;
 
     public LTDescr setEaseInBounce()
@@ -27,6 +29,12 @@ public class LTDescr
     public LTDescr setEase(LeanTweenType easeType)
     {
         ease = easeType;
+        return this;
+    }
+
+    public LTDescr setIgnoreTimeScale(bool useUnscaledTime)
+    {
+        this.useUnscaledTime = useUnscaledTime;
         return this;
     }
 
@@ -84,7 +92,7 @@ public class LeanTween : MonoBehaviour
                 tweens.Remove(tween);
                 continue;
             }
-            tween.elapsed += Time.deltaTime;
+            tween.elapsed += tween.useUnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
             float p = Mathf.Clamp01(tween.elapsed / tween.time);
             float e = tween.ease == LeanTweenType.easeInBounce && p < 1f ? LTDescr.Bounce(p) : p;
             Vector3 value = tween.from + (tween.to - tween.from) * e;

@@ -68,6 +68,7 @@ namespace UnityEngine
             if (pendingScene != null)
                 LoadNow();
             frame++;
+            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -316,6 +317,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime;
+        public static float unscaledDeltaTime;
         public static float time;
     }
 

@@ -103,6 +103,7 @@ namespace UnityEngine.UI
 
     public class Slider : Component
     {
+        public float value;
     }
 
     public class Toggle : Component

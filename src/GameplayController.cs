@@ -61,8 +61,7 @@ public class GameplayController : MonoBehaviour {
 
     public void SetPlayerHealth(float h){
     	// Health is taken as 0 to 100; for example 75 gives a fill of 0.75.
-    	float mappedValue = h / 100f;
-    	PlayerHealthBar.fillAmount = mappedValue;
+    	PlayerHealthBar.fillAmount = h / 100f;
 
     }
 

@@ -260,8 +260,7 @@ public class TerroristAI : MonoBehaviour
         // The result is not checked; if nothing lies on the NavMesh within radius, hit.position is
         // used as it stands.
         NavMesh.SamplePosition(randomDirection, out hit, radius, 1);
-        Vector3 finalPosition = hit.position;
-        return finalPosition;
+        return hit.position;
     }
     /// <summary>
     /// Find points around terrorist's own position and then go around that area..
@@ -277,8 +276,7 @@ public class TerroristAI : MonoBehaviour
         randomDirection += this.transform.position;
         NavMeshHit hit;
         NavMesh.SamplePosition(randomDirection, out hit, radius, 1);
-        Vector3 finalPosition = hit.position;
-        return finalPosition;
+        return hit.position;
     }
 
     void doReload()
@@ -386,7 +384,7 @@ public class TerroristAI : MonoBehaviour
 
     void OnDead(Vector3 dir)
     {
-        GameObject deadBody = Instantiate(DeadBody, model.transform.position, model.transform.rotation) as GameObject;
+        GameObject deadBody = Instantiate(DeadBody, model.transform.position, model.transform.rotation);
 
         Transform[] childs = deadBody.GetComponentsInChildren<Transform>();
 

@@ -47,7 +47,7 @@ public class UiController : MonoBehaviour
     public void ShowHeadShotEffect()
     {
         // Each head shot spawns its own pop-up under headShotParent.
-        GameObject copyHeadImageObj = Instantiate(headShotObj, headShotParent.transform) as GameObject;
+        GameObject copyHeadImageObj = Instantiate(headShotObj, headShotParent.transform);
         if (copyHeadImageObj.GetComponent<OnScreenItem>())
         {
             copyHeadImageObj.GetComponent<OnScreenItem>().setItem("Head Shot", 1);

@@ -126,7 +126,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    IEnumerator typeMyMessage(string _message, bool isLocked)
+    IEnumerator typeMyMessage(string _message, bool isUnlocked)
     {
         DescriptionTxt.text = string.Empty;
         LevelTxt.text = string.Empty;
@@ -145,7 +145,7 @@ public class UIManager : MonoBehaviour
         RewardTxt.text = GameData.Instance.getSelectedLevel(0, currentLevel).getReward().ToString();
 
         // The start panel is shown only for unlocked levels, so a locked level cannot be started.
-        GameStartPanel.SetActive(isLocked);
+        GameStartPanel.SetActive(isUnlocked);
 
         // Stops the other coroutines on this component once typing finishes.
         StopAllCoroutines();
